@@ -157,5 +157,14 @@ namespace Sample_PrintLabel.Tests
                 Environment.SetEnvironmentVariable("PROCESSOR_ARCHITECTURE", before);
             }
         }
+
+        [Fact]
+        public void ExamplePrintsTheLabelWithTheValuesGiven()
+        {
+            Assert.Equal(0, Program.Main(new[] { labelPath, printerPath, "Name=Bob", "Nobody=x" }));
+            Assert.StartsWith("Name=Bob\nGröße=名前\n", File.ReadAllText(printerPath));
+            Assert.Equal(LabelArtist.CYROVIA_ERR_SEARCH_FILE, Program.Main(new[] { folder + "/none", printerPath }));
+            Assert.Equal(0, label.OpenLabel(labelPath, printerPath));
+        }
     }
 }
