@@ -165,9 +165,12 @@ static int write_label(const char *path, const char *mode, int printing, int err
 static const char *name_at(int pos, int *ret)
 {
     int i = pos == IN_ORDER ? cursor++ : pos;
-    *ret = !is_open ? ERR_NOT_OPEN : (i >= 0 && i < variable_count) || pos == IN_ORDER ? SUCCESS : ERR_PARAMETER;
-    if (*ret == SUCCESS && i < variable_count)
+    if (is_open && i >= 0 && i < variable_count)
+    {
+        *ret = SUCCESS;
         return variables[i].name;
+    }
+    *ret = !is_open ? ERR_NOT_OPEN : pos == IN_ORDER ? SUCCESS : ERR_PARAMETER;
     cursor = 0;
     return "";
 }
