@@ -5,9 +5,9 @@ using Xunit;
 namespace Sample_PrintLabel.Tests
 {
     /// <summary>
-    /// Runs the jobs through LabelArtist and DesignObject on the replacement of the native library.
-    /// The native side keeps one open label, so the tests stay in one class, which runs them one at
-    /// a time, and each closes what it opened.
+    /// Opens, fills, prints, saves and closes labels through LabelArtist and DesignObject on the
+    /// replacement of the native library. The native side keeps one open label, so the tests stay
+    /// in one class, which runs them one at a time, and each closes what it opened.
     /// </summary>
     public class LabelArtistTests : IDisposable
     {
